@@ -9,9 +9,9 @@ namespace NasaApi.Data
         public int TemperatureC { get; set; }
 
         /// <summary>
-        /// 20 °C: 20 / 0.5556 = 35.99, the cast truncates to 35, giving 67.
+        /// 20 °C: 20 / 0.5556 = 35.99, rounded to 36, giving 68.
         /// </summary>
-        public int TemperatureF => 32 + (int)(TemperatureC / 0.5556);
+        public int TemperatureF => 32 + (int)Math.Round(TemperatureC / 0.5556);
 
         public string Summary { get; set; }
     }

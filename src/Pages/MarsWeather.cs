@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
+using Microsoft.Extensions.Configuration;
 using Newtonsoft.Json.Linq;
 using System;
 using System.ComponentModel.DataAnnotations;
@@ -17,6 +18,8 @@ namespace NasaApi.Pages
     public class MarsWeather : ComponentBase
     {
         WebClient _client;
+        [Inject]
+        protected IConfiguration Configuration { get; set; }
         protected string _WeatherAgeStart { get; set; }
         protected string _WeatherAgeEnd { get; set; }
         protected string _season { get; set; }
@@ -72,16 +75,16 @@ namespace NasaApi.Pages
             builder.AddAttribute(11, "class", "form-control");
             builder.AddAttribute(12, "id", "Selection");
             // Two-way binding. The select shows _TempType, and onchange parses the chosen option
-            // value back into the enum.
+            // value back into the enum, then converts.
             builder.AddAttribute(13, "value", BindConverter.FormatValue(_TempType, null));
-            builder.AddAttribute(14, "onchange", EventCallback.Factory.CreateBinder<_TempTypes>(this, value => _TempType = value, _TempType, null));
+            builder.AddAttribute(14, "onchange", EventCallback.Factory.CreateBinder<_TempTypes>(this, value => { _TempType = value; TempTypeCheck(); }, _TempType, null));
             // Marks value as the attribute the onchange binder updates, so the renderer keeps it
             // in step with the browser.
             builder.SetUpdatesAttributeName("value");
             builder.AddMarkupContent(15, "\r\n                ");
             builder.OpenElement(16, "option");
-            // Clicking an option triggers the actual conversion. The onchange binder only stores
-            // the selection.
+            // Clicking an option converts too, where a browser fires it. The unit flags keep a
+            // second call from converting twice.
             builder.AddAttribute(17, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, TempTypeCheck));
             builder.AddAttribute(18, "value", _TempTypes.F);
             builder.AddContent(19, "Farenheit");
@@ -100,8 +103,8 @@ namespace NasaApi.Pages
             builder.OpenElement(27, "select");
             builder.AddAttribute(28, "class", "form-control");
             builder.AddAttribute(29, "value", BindConverter.FormatValue(_windSel, null));
-            // Parses "0" or "1" into _windSel, which then indexes _windType.
-            builder.AddAttribute(30, "onchange", EventCallback.Factory.CreateBinder(this, value => _windSel = value, _windSel, null));
+            // Parses "0" or "1" into _windSel, which then indexes _windType, then converts.
+            builder.AddAttribute(30, "onchange", EventCallback.Factory.CreateBinder(this, value => { _windSel = value; WindTypeCheck(); }, _windSel, null));
             builder.SetUpdatesAttributeName("value");
             builder.AddMarkupContent(31, "\r\n                ");
             builder.OpenElement(32, "option");
@@ -256,7 +259,7 @@ namespace NasaApi.Pages
         {
             // This is a synchronous call inside OnInitialized, so the first render waits for it.
             // Any network or HTTP error propagates out of initialization.
-            var result = _client.DownloadString($"https://api.nasa.gov/insight_weather/?api_key=DEMO_KEY&feedtype=json");
+            var result = _client.DownloadString($"{Configuration["NasaApi"]}/insight_weather/?api_key=DEMO_KEY&feedtype=json");
             JObject InSightWeather = JObject.Parse(result);
             // With an empty sol_keys every field stays null, and the page then shows blank dates
             // and zeros.

@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
+using Microsoft.Extensions.Configuration;
 using System.Net;
 using Newtonsoft.Json.Linq;
 namespace NasaApi.Pages
@@ -17,6 +18,8 @@ namespace NasaApi.Pages
 		protected string explanation { get; set; }
 		private WebClient client;
 		private JObject cImageData { get; set; }
+		[Inject]
+		protected IConfiguration Configuration { get; set; }
 
 		protected override void BuildRenderTree(RenderTreeBuilder builder)
 		{
@@ -78,7 +81,7 @@ namespace NasaApi.Pages
 		private void LoadImage()
 		{ //Only HD is set as True for best quality
 			// This is a synchronous download, so errors propagate out of OnInitialized.
-			var result = client.DownloadString("https://api.nasa.gov/planetary/apod?hd=true&api_key=DEMO_KEY ");
+			var result = client.DownloadString(Configuration["NasaApi"] + "/planetary/apod?hd=true&api_key=DEMO_KEY ");
 			cImageData = Newtonsoft.Json.Linq.JObject.Parse(result);
 
 			// A missing "hdurl" makes the indexer return null and ToString throw, and the catch
