@@ -15,7 +15,7 @@ namespace NasaApi.Pages
     /// </summary>
     [Route("/insight")]
     [Layout(typeof(EmptyPage))]
-    public class MarsWeather : ComponentBase
+    public class MarsWeather : ComponentBase, IDisposable
     {
         WebClient _client;
         [Inject]
@@ -254,6 +254,10 @@ namespace NasaApi.Pages
             
             
             LoadData();
+        }
+        public void Dispose()
+        {
+            _client.Dispose();
         }
         private void LoadData()
         {

@@ -2,6 +2,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Configuration;
+using System;
 using System.Net;
 using Newtonsoft.Json.Linq;
 namespace NasaApi.Pages
@@ -11,7 +12,7 @@ namespace NasaApi.Pages
 	/// </summary>
 	[Route("/apod")]
 	[Layout(typeof(EmptyPage))]
-	public class NaPhoto : ComponentBase
+	public class NaPhoto : ComponentBase, IDisposable
 	{
 		protected string Url { get; set; }
 		protected string title { get; set; }
@@ -77,6 +78,10 @@ namespace NasaApi.Pages
 			client = new WebClient();
 			LoadImage();
 
+		}
+		public void Dispose()
+		{
+			client.Dispose();
 		}
 		private void LoadImage()
 		{ //Only HD is set as True for best quality
