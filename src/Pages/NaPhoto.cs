@@ -87,7 +87,7 @@ namespace NasaApi.Pages
 		{ //Only HD is set as True for best quality
 			// This is a synchronous download, so errors propagate out of OnInitialized.
 			var result = client.DownloadString(Configuration["NasaApi"] + "/planetary/apod?hd=true&api_key=DEMO_KEY ");
-			cImageData = Newtonsoft.Json.Linq.JObject.Parse(result);
+			cImageData = JObject.Parse(result);
 
 			// A missing "hdurl" makes the indexer return null and ToString throw, and the catch
 			// then falls back to "url". Title and explanation are read again there because the
