@@ -270,10 +270,9 @@ namespace NasaApi.Pages
             if (InSightWeather.GetValue("sol_keys").Count() != 0)
             { 
                 _sol_keys = InSightWeather["sol_keys"].ToArray();
-                int SolLength = _sol_keys.Length;
                 // The last entry of sol_keys is taken as the latest sol. For example, keys 259,
                 // 260, 261 give "261".
-                _LatestSol = _sol_keys[(SolLength - 1)].ToString();
+                _LatestSol = _sol_keys[_sol_keys.Length - 1].ToString();
 
                 // The sol key also names a top-level object holding that sol's data. AT, HWS and
                 // PRE each carry av, mx and mn.
@@ -375,9 +374,9 @@ namespace NasaApi.Pages
             if (!_isC)
             {
                 // F to C: 50 becomes 10, and -76 becomes -60.
-                _avTemp = Convert.ToString(((Convert.ToDecimal(_avTemp)) - 32) * 5 / 9);
-                _hiTemp = Convert.ToString(((Convert.ToDecimal(_hiTemp)) - 32) * 5 / 9);
-                _loTemp = Convert.ToString(((Convert.ToDecimal(_loTemp)) - 32) * 5 / 9);
+                _avTemp = Convert.ToString((Convert.ToDecimal(_avTemp) - 32) * 5 / 9);
+                _hiTemp = Convert.ToString((Convert.ToDecimal(_hiTemp) - 32) * 5 / 9);
+                _loTemp = Convert.ToString((Convert.ToDecimal(_loTemp) - 32) * 5 / 9);
                 _isF = false;
                 _isC = true;
             }
